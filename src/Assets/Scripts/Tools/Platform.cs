@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class Platform {
+    public static PlatformType now = PlatformType.Android;
+}

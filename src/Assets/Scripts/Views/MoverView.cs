@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class MoverView : View {
+
+    public MoverView() {
+    }
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public enum StatusType {
+	wait, play, pause, ending, ended, changingScene
+}
