@@ -26,5 +26,3 @@ public enum ParameterType {
 	derz // delta extra rotation z
 }
 
-public delegate void RestartDelegate();
-public delegate void UpdateLanguageDelegate();

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 public class Node {
 
-	public NodeType type = NodeType.normal;
+	public NodeType type = NodeType.point;
 	public Vector3 p = Vector3.zero;
 	public Vector3 arcCenter = Vector3.zero;
 

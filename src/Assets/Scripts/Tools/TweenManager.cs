@@ -45,4 +45,7 @@ public class TweenManager : MonoBehaviour {
         }
         tweenDict.Add(newestKey, tween);
     }
+    public void AddTween(float dl, float dur, Motion motion, UnityAction finishAction) {
+        AddTween(dl, dur, new Motion[] { motion }, finishAction);
+    }
 }
