@@ -87,7 +87,7 @@ namespace UnityEngine {
 
 		static float Degrees(float radians) {
 			float d = radians * 180f / Mathf.PI % 360f;
-			return d < 0 ? d + 360f : d;
+			return d < 0 ? d + 360f : System.MathF.Abs(d);
 		}
 
 		public Vector3 up {
