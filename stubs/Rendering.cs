@@ -17,7 +17,6 @@ namespace UnityEngine {
 		}
 
 		public void SetPixel(int x, int y, Color color) { pixels[y * width + x] = color; }
-		public Color GetPixel(int x, int y) { return pixels[y * width + x]; }
 		public void Apply() { }
 	}
 
@@ -67,8 +66,6 @@ namespace UnityEngine {
 			}
 			set { current = value; ownsMaterial = false; }
 		}
-
-		public Material sharedMaterial { get { return current; } }
 
 		internal override Component CloneFor(GameObject go) {
 			MeshRenderer copy = (MeshRenderer)base.CloneFor(go);

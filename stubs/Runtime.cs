@@ -119,7 +119,7 @@ namespace UnityEngine {
 		static Object Read(string file) {
 			string name = Path.GetFileNameWithoutExtension(file);
 			switch (Path.GetExtension(file)) {
-				case ".csv": case ".txt": case ".json":
+				case ".csv":
 					return new TextAsset { name = name, text = System.IO.File.ReadAllText(file) };
 				case ".png": // the size from the PNG header
 					byte[] png = System.IO.File.ReadAllBytes(file);

@@ -17,8 +17,6 @@ namespace UnityEngine {
 
 		public Transform parent { get { return parentTransform; } }
 
-		public int childCount { get { return children.Count; } }
-
 		public IEnumerator GetEnumerator() {
 			return children.ToArray().GetEnumerator();
 		}

@@ -150,7 +150,7 @@ public class JobTests {
 		Open(0);
 		StartPlay();
 		PlayToEnd();
-		Run("wait 1", "tap Screen", "wait 1");
+		Run("wait 1", "tap Screen", "wait 0.5", "tap Screen", "wait 1");
 		Assert.Equal(StatusType.ended, Status.now);
 		Run("tap Screen", "tap Screen", "wait 1");
 		Assert.Equal(StatusType.wait, Status.now);
