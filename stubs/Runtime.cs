@@ -166,13 +166,7 @@ namespace UnityEngine {
 		public static void Step(float deltaTime) {
 			Time.deltaTime = deltaTime;
 			Time.time += deltaTime;
-			List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
-			foreach (GameObject go in objects.ToArray()) {
-				if (!go.activeInHierarchy) continue;
-				foreach (Component c in go.components) {
-					if (c is MonoBehaviour) behaviours.Add((MonoBehaviour)c);
-				}
-			}
+			MonoBehaviour[] behaviours = Object.FindObjectsOfType<MonoBehaviour>();
 			foreach (MonoBehaviour b in behaviours) {
 				if (b != null && !b.started && b.gameObject.activeInHierarchy) {
 					b.started = true;
