@@ -9,10 +9,10 @@ using Xunit;
 // One test for each job of the game, driven as the start program drives it: its scene builders,
 // the stand-in's frames and taps on the game's own objects by name.
 public class JobTests {
-	string prefs;
+	static string prefs;
 
 	// Opens the play scene at a level, through the launch scene's warning, with a PlayerPrefs file of its own.
-	void Open(int idx, int playedIdx = -1) {
+	internal static void Open(int idx, int playedIdx = -1) {
 		prefs = System.IO.Path.GetTempFileName();
 		System.IO.File.WriteAllText(prefs, "Level.idx=" + idx + "\nLevel.playedIdx=" + playedIdx + "\nLevel.oldMaxIdx=99\n");
 		Language.determined = true;
@@ -26,12 +26,12 @@ public class JobTests {
 		foreach (string command in commands) Assert.Null(Program.Run(command));
 	}
 
-	static void StartPlay() {
+	internal static void StartPlay() {
 		while (Status.now == StatusType.wait) Run("tap Screen");
 	}
 
 	// Taps each time the mover is nearest the next node.
-	static void PlayToEnd() {
+	internal static void PlayToEnd() {
 		float last = float.MaxValue;
 		for (int frames = 0; Status.now == StatusType.play && frames < 6000; frames++) {
 			Host.Step(Program.frame);

@@ -3,18 +3,14 @@ using Xunit;
 
 public class LevelDataTests {
 	[Fact]
-	public void EveryLevelBuildsAGraphWithASteeredPath() {
-		foreach (string id in Data.all["level"].Ids) {
-			Host.Clear();
-			Graph.now = Graph.Generate(id);
-			GraphView view = new GameObject().AddComponent<GraphView>();
-			view.Config(Graph.now);
-			Assert.True(view.prototypeUnitView != null, "level " + id);
-			int nodes = 0;
-			foreach (Transform child in view.prototypeUnitView.transform) {
-				if (child.GetComponent<NodeView>() != null) nodes++;
-			}
-			Assert.True(nodes >= 2, "level " + id);
+	public void EveryLevelPlaysToItsEnd() {
+		string[] ids = Data.all["level"].Ids;
+		for (int idx = 0; idx < ids.Length; idx++) {
+			JobTests.Open(idx, idx);
+			Assert.Equal(ids[idx], Level.Id);
+			JobTests.StartPlay();
+			JobTests.PlayToEnd();
+			Assert.True(Status.now == StatusType.ending, "level " + ids[idx] + " is at " + Status.now);
 		}
 		Host.Clear();
 	}
