@@ -83,6 +83,17 @@ public class LevelRulesTests {
 	}
 
 	[Fact]
+	public void StringToVector3ReadsDotDecimalsOnADeviceWithACommaLocale() {
+		System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+		try {
+			Assert.Equal(new Vector3(1.5f, -2.25f, 3f), File.StringToVector3("1.5/-2.25/3"));
+		} finally {
+			System.Globalization.CultureInfo.CurrentCulture = culture;
+		}
+	}
+
+	[Fact]
 	public void ParseUnitDictStopsAtAUnitStringTooShort() {
 		Dictionary<string, Unit> units = Graph.ParseUnitDict("p:path::0.0:10.0/root:container/q:path::0.0");
 		Assert.Equal(new[] { "p" }, units.Keys);

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -68,9 +69,9 @@ public class File {
     public static Vector3 StringToVector3(string str) {
         var a = str.Split('/');
         float x = 0; float y = 0; float z = 0;
-        if (a.Length >= 1) { x = float.Parse(a[0]); }
-        if (a.Length >= 2) { y = float.Parse(a[1]); }
-        if (a.Length >= 3) { z = float.Parse(a[2]); }
+        if (a.Length >= 1) { x = float.Parse(a[0], CultureInfo.InvariantCulture); }
+        if (a.Length >= 2) { y = float.Parse(a[1], CultureInfo.InvariantCulture); }
+        if (a.Length >= 3) { z = float.Parse(a[2], CultureInfo.InvariantCulture); }
         return new Vector3(x, y, z);
     }
 }
