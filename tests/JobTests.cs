@@ -162,7 +162,7 @@ public class JobTests {
 	public void ThePausePanelPausesAndPicksAPlayedLevelToRestart() {
 		Open(2, 3);
 		StartPlay();
-		Run("tap Panse Panel");
+		Run("tap Pause Panel");
 		Assert.Equal(StatusType.pause, Status.now);
 		Assert.Equal("3", TextOf("Level").text);
 		Run("tap Next", "tap Next");
@@ -170,10 +170,10 @@ public class JobTests {
 		Assert.Null(GameObject.Find("Next"));
 		Run("press Prev", "wait 0.5", "release Prev");
 		Assert.Equal("2", TextOf("Level").text);
-		Run("tap Panse Panel");
+		Run("tap Pause Panel");
 		Assert.Equal(StatusType.play, Status.now);
 
-		Run("tap Panse Panel", "tap Prev", "tap Restart", "wait 1");
+		Run("tap Pause Panel", "tap Prev", "tap Restart", "wait 1");
 		Assert.Equal(1, Level.idx);
 		Assert.Equal("2", Level.Id);
 		Assert.Equal(StatusType.wait, Status.now);
@@ -182,7 +182,7 @@ public class JobTests {
 		Level.maxIdx = 129;
 		Level.playedIdx = 99;
 		Level.idx = 101;
-		Run("tap Panse Panel");
+		Run("tap Pause Panel");
 		Assert.Equal("...", TextOf("Level").text);
 		Assert.Null(GameObject.Find("Restart"));
 	}
@@ -190,7 +190,7 @@ public class JobTests {
 	[Fact]
 	public void TheSoundButtonTurnsSoundOffAndOnAndATapPlaysANoteOnAFreeSource() {
 		Open(0);
-		Run("tap Panse Panel", "tap Sound");
+		Run("tap Pause Panel", "tap Sound");
 		Assert.Equal(0f, AudioListener.volume);
 		Assert.Equal(MyColor.gray, TextOf("Sound").color);
 		Assert.Contains("Sound.on=0", System.IO.File.ReadAllText(prefs));
@@ -208,7 +208,7 @@ public class JobTests {
 	[Fact]
 	public void TheLanguageButtonSwitchesTheDialogTheCreditsAndItsOwnTextAndSavesTheChoice() {
 		Open(0);
-		Run("tap Screen", "tap Panse Panel", "tap Language");
+		Run("tap Screen", "tap Pause Panel", "tap Language");
 		Assert.Equal("你好！我想画点东西。\n一个小点会沿着路线走。", TextOf("Dialog").text);
 		Assert.Equal("版本：1.00      开发者：Elrera", TextOf("Credits").text);
 		Assert.Equal("En", TextOf("Language").text);
@@ -220,7 +220,7 @@ public class JobTests {
 		Open(100, 99);
 		Assert.Equal(Language.RandomLevel, TextOf("Dialog").text);
 		Assert.Contains(Level.Id, Data.all["level"].Ids);
-		Run("tap Panse Panel", "tap Next");
+		Run("tap Pause Panel", "tap Next");
 		Assert.Equal("Zen", TextOf("Level").text);
 		Run("tap Restart", "wait 1");
 		Assert.True(Level.isZen);
@@ -273,7 +273,7 @@ public class JobTests {
 			Console.SetOut(output);
 			int[] ads = new int[16];
 			for (int scene = 0; scene < 16; scene++) {
-				Run("tap Panse Panel", "tap Restart", "wait 0.6");
+				Run("tap Pause Panel", "tap Restart", "wait 0.6");
 				ads[scene] = output.ToString().Split("An ad was shown").Length - 1;
 			}
 			Assert.Equal(1, ads[7]);

@@ -143,7 +143,7 @@ public class PlayController : Controller {
 	void InitPausePanel(){
 		pausePanel = new GameObject ().AddComponent<PausePanel> ();
 		pausePanel.gameObject.transform.SetParent (gameObject.transform);
-		pausePanel.gameObject.name = "Panse Panel";
+		pausePanel.gameObject.name = "Pause Panel";
 
 		pausePanel.AddButton ();
 		pausePanel.AddAction (TapPausePanel);
