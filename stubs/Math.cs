@@ -87,6 +87,7 @@ namespace UnityEngine {
 
 	public static class Mathf {
 		public const float PI = MathF.PI;
+		public const float Rad2Deg = 180f / PI;
 
 		public static float Min(float a, float b) { return a < b ? a : b; }
 		public static int Min(int a, int b) { return a < b ? a : b; }

@@ -132,11 +132,9 @@ public class PausePanel : UI {
 		
 
 	void AddEntry(EventTrigger et, EventTriggerType eType, UnityAction<BaseEventData> act){
-		UnityAction<BaseEventData> cAct = new UnityAction<BaseEventData> (act);
-
 		EventTrigger.Entry entry = new EventTrigger.Entry ();
 		entry.eventID = eType;
-		entry.callback.AddListener (cAct);
+		entry.callback.AddListener (act);
 
 		et.triggers.Add (entry);
 	}

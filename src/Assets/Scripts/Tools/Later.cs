@@ -22,8 +22,7 @@ public class Later : MonoBehaviour {
         var keys = actionDict.Keys;
         foreach (var key in keys) {
             DelayingAction item = actionDict[key];
-            var deltaTime = Time.deltaTime;
-            item.passedTime += deltaTime;
+            item.passedTime += Time.deltaTime;
             if (item.passedTime >= item.waitingTime) {
                 keysToRemove.Add(key);
             }

@@ -26,9 +26,8 @@ public class Motion {
         updateAction = act;
     }
     public void Update(float percentage) {
-        var sum = now + distance * percentage;
-        now = sum;
-        updateAction(sum);
+        now += distance * percentage;
+        updateAction(now);
     }
     public void Complete() {
         updateAction(target);

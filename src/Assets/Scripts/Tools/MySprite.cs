@@ -17,8 +17,8 @@ public class MySprite {
         var tex = new Texture2D(width, height);
         for (int x = 0; x < width; x++) {
             for (int y = 0; y < height; y++) {
-                float u = (float)x / (float)width;
-                float v = (float)y / (float)height;
+                float u = (float)x / width;
+                float v = (float)y / height;
                 float progressFactor = GetBezierat(0f, 0.5f, 0.5f, 1f, v);
 
                 // Smooth edge

@@ -22,7 +22,7 @@ public class LineView : View {
 		if(Mathf.Abs(end .z - start.z) < 0.00001f){
 			float rz = 0.0f;
 			if(Mathf.Abs(end.x - start.x) > 0.011f){
-				rz = -90.0f + 57.295776f * Mathf.Atan ((end.y - start.y) / (end.x - start.x));
+				rz = -90.0f + Mathf.Rad2Deg * Mathf.Atan ((end.y - start.y) / (end.x - start.x));
 			}
 			gameObject.transform.localEulerAngles = new Vector3(0, 0, rz);
 		}

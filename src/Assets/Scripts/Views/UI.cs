@@ -144,7 +144,7 @@ public class UI : MonoBehaviour {
     }
 
     public void SetFontSize (float relativeSz) {
-        SetFontSize ((int) ((h + 0.0f) * relativeSz));
+        SetFontSize ((int) (h * relativeSz));
     }
 
     public void SetText (string t) {

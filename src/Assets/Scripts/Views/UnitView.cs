@@ -269,7 +269,6 @@ public class UnitView : View {
 
 	GameObject GenerateNodeObject(PointType pType) {
 
-		string typeName = pType.ToString();
 		GameObject nodePrefab = Resources.Load<GameObject>("Prefabs/" + pType);
 		if (nodePrefab != null) {
 			return GameObject.Instantiate(nodePrefab);
@@ -419,7 +418,6 @@ public class UnitView : View {
 
 	GameObject GenerateLineObject(LineType lType) {
 
-		string typeName = lType.ToString();
 		GameObject linePrefab = Resources.Load<GameObject>("Prefabs/" + lType);
 		if (linePrefab != null) {
 			return GameObject.Instantiate(linePrefab);
