@@ -8,9 +8,6 @@ public class LineView : View {
 
     List<LineView> subLineViews = new List<LineView>();
 
-    public LineView() {
-    }
-
     public void LineBetween(Vector3 start, Vector3 end){
 		SetPosition (Vector3.zero);
 		Vector3 dir = end - start;

@@ -1,7 +1,4 @@
 using UnityEngine;
 
 public class MoverView : View {
-
-    public MoverView() {
-    }
 }

@@ -5,9 +5,6 @@ public class NodeView : View {
     public NodeType type;
     public Vector3 arcCenter = Vector3.zero;
 
-    public NodeView() {
-    }
-
     public void Config(Node node) {
         type = node.type;
         arcCenter = node.arcCenter;

@@ -2,9 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 
 public class UnitView : View {
-	public UnitView() {
-	}
-
 	float atx=0, aty=0, atz=0;
 	float arx=0, ary=0, arz=0;
 	float patx=0, paty=0, patz=0; // parameter phase
