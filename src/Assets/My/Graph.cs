@@ -102,7 +102,7 @@ public class Graph {
 		unitDict["u2"] = u2;
 
 
-		Unit u3 = GenerateTertitaryUnit(nodeCount, pathAngle);
+		Unit u3 = GenerateTertiaryUnit(nodeCount, pathAngle);
 		u3.subUnitIds = new string[]{"u2"};
 		unitDict["u3"] = u3;
 
@@ -146,7 +146,7 @@ public class Graph {
 		}
 	}
 
-	static Unit GenerateTertitaryUnit(int nodeCount, int pathAngle) {
+	static Unit GenerateTertiaryUnit(int nodeCount, int pathAngle) {
 		int random = UnityEngine.Random.Range(0, 3);
 
 		if(random == 0) {

@@ -19,11 +19,11 @@ public class MySprite {
             for (int y = 0; y < height; y++) {
                 float u = (float)x / width;
                 float v = (float)y / height;
-                float progressFactor = GetBezierat(0f, 0.5f, 0.5f, 1f, v);
+                float progressFactor = GetBezierAt(0f, 0.5f, 0.5f, 1f, v);
 
                 // Smooth edge
                 float lightFactor = Vector2.Distance(new Vector2(0.5f, 0.5f), new Vector2(u, v));
-                lightFactor = 1 - GetBezierat(0, 0, 1, 2, lightFactor) * 0.6f;
+                lightFactor = 1 - GetBezierAt(0, 0, 1, 2, lightFactor) * 0.6f;
 
                 var pixelColor = new Color();
                 pixelColor.r = Mathf.Lerp(color1.r, color2.r, progressFactor) * lightFactor;
@@ -41,7 +41,7 @@ public class MySprite {
     public static Sprite circle = Resources.Load<Sprite>("Sprites/circle");
     public static Sprite refPoint = Resources.Load<Sprite>("Sprites/ref");
 
-    private static float GetBezierat(float a, float b, float c, float d, float t) {
+    private static float GetBezierAt(float a, float b, float c, float d, float t) {
         return (1 - t) * (1 - t) * (1 - t) * a + 3 * t * (1 - t) * (1 - t) * b + 3 * t * t * (1 - t) * c + t * t * t * d;
     }
 }
